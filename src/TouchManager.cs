@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DallaVo;
 using DallaVo.NotificationManagement;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace DallaVo
@@ -159,6 +158,10 @@ namespace DallaVo
 
 		public void DeregisterScene(SceneManager.IScene scene)
 		{
+			foreach (var topObject in scene.RootGameObjectList)
+			{
+				ReleaseChildTouchableObjects(topObject);
+			}
 		}
 
 		public void RegisterScene(SceneManager.IScene scene)

@@ -1,6 +1,5 @@
-using DallaVo.Data;
+using System.Collections.Generic;
 using DallaVo.Execution;
-using DallaVo.Modal;
 using DallaVo.NotificationManagement;
 using UnityEngine;
 
@@ -17,6 +16,19 @@ namespace DallaVo.Experiments
 
 		public virtual void Initialise()
 		{
+		}
+
+		/// <summary>
+		/// Applies the assigned variants, experiment name to variant name: prepares once, then
+		/// activates each.
+		/// </summary>
+		public void ActivateExperimentVariants(IDictionary<string, string> assignedVariants)
+		{
+			PrepareForActivate();
+			foreach (var assignedVariant in assignedVariants)
+			{
+				ActivateExperimentVariant(assignedVariant.Key, assignedVariant.Value);
+			}
 		}
 	}
 }
