@@ -37,6 +37,7 @@ namespace DallaVo
 		private bool touchesAdded;
 		private bool touchesRemoved;
 		private TouchData[] touches;
+		private TouchData[] previousTouches;
 
 		public float pressureThreshold = 2f;
 
@@ -90,6 +91,7 @@ namespace DallaVo
 			this.checkLayerMasks = new HashSet<LayerMask>();
 
 			this.touches = new TouchData[maxTouches];
+			this.previousTouches = new TouchData[maxTouches];
 
 			this.Listen<NotificationAssetSceneLoaded>(this, AssetSceneLoadedListener);
 			this.Listen<NotificationAssetSceneUnloaded>(this, AssetSceneUnloadedListener);
@@ -205,12 +207,14 @@ namespace DallaVo
 
 		/// <summary>
 		/// Reuses the TouchData with the same finger id, so per-finger history carries across
-		/// frames. Each one is stored at the slot matching its Unity index. Slots at or beyond
-		/// touchesCount keep stale data, so every reader must stop at touchesCount.
+		/// frames. Each one is stored at the slot matching its Unity index. It is looked up in a copy
+		/// of last frame's slots, so no finger's data is overwritten when the indices shift. Slots
+		/// at or beyond touchesCount keep stale data, so every reader must stop at touchesCount.
 		/// </summary>
 		void UpdateTouchDetection()
 		{
 			touchesCount = Mathf.Min(Input.touchCount, maxTouches);
+			touches.CopyTo(previousTouches, 0);
 
 			for (var i = touchesCount - 1; i >= 0; --i)
 			{
@@ -219,9 +223,9 @@ namespace DallaVo
 
 				var isUiTouched = IsUiTouched(unityTouch.fingerId);
 
-				for (var j = 0; j < touches.Length; j++)
+				for (var j = 0; j < previousTouches.Length; j++)
 				{
-					var touch = touches[j];
+					var touch = previousTouches[j];
 					if (touch != null && touch.FingerId == unityTouch.fingerId)
 					{
 						neonTouch = touch;

@@ -75,6 +75,19 @@ namespace DallaVo.Tests
 		}
 
 		[Fact]
+		public void FingersKeepTheirHistoryWhenALowerFingerLifts()
+		{
+			using (var rig = new Rig())
+			{
+				var continues = rig.Hear<NotificationMultiTouchContinues>();
+				rig.Frame(Finger(0, TouchPhase.Began, 500, 500), Finger(1, TouchPhase.Began, 700, 500), Finger(2, TouchPhase.Began, 900, 500));
+				rig.Frame(Finger(0, TouchPhase.Ended, 500, 500), Finger(1, TouchPhase.Moved, 760, 500), Finger(2, TouchPhase.Stationary, 900, 500));
+				rig.Frame(Finger(1, TouchPhase.Stationary, 760, 500), Finger(2, TouchPhase.Stationary, 900, 500));
+				Assert.True(continues.Last().Touches.Single(touch => touch.FingerId == 1).HasBeenIntentionallyMovedDuringLifespan);
+			}
+		}
+
+		[Fact]
 		public void TwoFingersMovingApartZoomWithoutTiltOrRotation()
 		{
 			using (var rig = new Rig())

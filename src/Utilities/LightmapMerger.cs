@@ -29,12 +29,15 @@ namespace DallaVo.Utilities
 		}
 
 		/// <summary>
-		/// Removes the component after setup, while the settings applied in OnEnable stay on the
-		/// renderers.
+		/// In play mode, removes the component after setup, while the settings applied in OnEnable
+		/// stay on the renderers. In the editor it stays, as Destroy is refused there.
 		/// </summary>
 		void Start()
 		{
-			Destroy(this);
+			if (Application.isPlaying)
+			{
+				Destroy(this);
+			}
 		}
 	}
 }

@@ -33,4 +33,10 @@ namespace UnityEngine
 	{
 		public static float time, deltaTime, unscaledDeltaTime;
 	}
+
+	/// <summary>The host always plays; there is no editor here.</summary>
+	public static class Application
+	{
+		public static bool isPlaying = true;
+	}
 }
