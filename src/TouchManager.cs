@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DallaVo;
 using DallaVo.NotificationManagement;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -314,7 +313,7 @@ namespace DallaVo
 			return false;
 		}
 
-		private void HandleTouchEvent(IEnumerable<TouchData> touches, System.Predicate<TouchPhase> phasePredicate, System.Action<TouchData> action)
+		private void HandleTouchEvent(IEnumerable<TouchData> touches, Predicate<TouchPhase> phasePredicate, Action<TouchData> action)
 		{
 			if (action != null)
 			{
@@ -478,12 +477,12 @@ namespace DallaVo
 						// Each new single touch starts a fresh swipe record, with the down
 						// position as its first sample.
 						swipeData = new InputSwipeData();
-						swipeData.touchPositions.Add((touch.Position));
+						swipeData.touchPositions.Add(touch.Position);
 						swipeData.swipeTimer = 0;
 
 						var touchableObjectsInfo = CheckForTouchableObjectHit(touch);
 
-						if (touchableObjectsInfo.hasTouchedObject == true)
+						if (touchableObjectsInfo.hasTouchedObject)
 						{
 							validSingleTapObjectAndLift = true;
 						}
@@ -496,7 +495,7 @@ namespace DallaVo
 					// Samples are taken only in the first 0.3 seconds.
 					if (touch.Phase == TouchPhase.Moved && swipeData.swipeTimer < 0.3f)
 					{
-						swipeData.touchPositions.Add((touch.Position));
+						swipeData.touchPositions.Add(touch.Position);
 					}
 
 					CheckPressureTouch(touch);
@@ -744,9 +743,8 @@ namespace DallaVo
 					break;
 				}
 
-				var fromVector3 = ((Vector3)touch.Position);
 				RaycastHit hit;
-				if (!Physics.Raycast(Camera.ScreenPointToRay(fromVector3), out hit, float.PositiveInfinity, mask))
+				if (!Physics.Raycast(Camera.ScreenPointToRay(touch.Position), out hit, float.PositiveInfinity, mask))
 				{
 					continue;
 				}
