@@ -29,11 +29,11 @@ namespace DallaVo.Cryptography
 
 				var encryptor = aesAlgorithm.CreateEncryptor(aesAlgorithm.Key, aesAlgorithm.IV);
 
-                using (var msEncrypt = new System.IO.MemoryStream())
+                using (var msEncrypt = new MemoryStream())
                 {
-                    using (var csEncrypt = new System.Security.Cryptography.CryptoStream(msEncrypt, encryptor, System.Security.Cryptography.CryptoStreamMode.Write))
+                    using (var csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write))
                     {
-                        using (var swEncrypt = new System.IO.StreamWriter(csEncrypt))
+                        using (var swEncrypt = new StreamWriter(csEncrypt))
                         {
                             swEncrypt.Write(plainText);
 						}
@@ -67,10 +67,10 @@ namespace DallaVo.Cryptography
                 aesAlgorithm.IV = initialisationVector;
 
                 var decryptor = aesAlgorithm.CreateDecryptor(key, initialisationVector);
-                using (var msEncrypt = new MemoryStream(encryptedBytes))
-                using (var csEncrypt = new CryptoStream(msEncrypt, decryptor, CryptoStreamMode.Read))
-                using (var strEncrypt = new StreamReader(csEncrypt))
-                    decryptedText = strEncrypt.ReadToEnd();
+                using (var msDecrypt = new MemoryStream(encryptedBytes))
+                using (var csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read))
+                using (var srDecrypt = new StreamReader(csDecrypt))
+                    decryptedText = srDecrypt.ReadToEnd();
             }
 
             return decryptedText;
