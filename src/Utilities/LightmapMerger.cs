@@ -18,12 +18,12 @@ namespace DallaVo.Utilities
 			// assign new lightmap settings from this prototype lightmap merger
 			if (lightMapIndex != -1)
 			{
-				var m_Renderers = gameObject.GetComponentsInChildren<MeshRenderer>();
-				for (int i = 0; i < m_Renderers.Length; i++)
+				var renderers = gameObject.GetComponentsInChildren<MeshRenderer>();
+				for (int i = 0; i < renderers.Length; i++)
 				{
-					m_Renderers[i].lightmapIndex = lightMapIndex;
-					m_Renderers[i].lightmapScaleOffset = lightmapScaleOffset;
-					m_Renderers[i].UpdateGIMaterials();
+					renderers[i].lightmapIndex = lightMapIndex;
+					renderers[i].lightmapScaleOffset = lightmapScaleOffset;
+					renderers[i].UpdateGIMaterials();
 				}
 			}
 		}
